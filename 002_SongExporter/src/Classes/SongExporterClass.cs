@@ -26,6 +26,7 @@ namespace SongExporter.Classes
         /// </summary>
         public static async void StartExport(Exporter exporter, string path)
         {
+            filterWindow = null;
             SongExporterClass.path = path;
             counter = 0;
             skipped = 0;
@@ -70,7 +71,7 @@ namespace SongExporter.Classes
 
         private static void ExportEntry(MapEntry x, Exporter exporter)
         {
-            if (System.IO.File.Exists($"{path}\\{x.BeatmapSetId} {x.Artist} - {x.Title} ({x.BeatmapId}).mp3"))
+            if (System.IO.File.Exists($"{RemoveIllegals(path, true)}\\{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3"))
             {
                 skipped++;
                 RefreshBar(exporter, x);
@@ -87,15 +88,13 @@ namespace SongExporter.Classes
                 WriteMetaData(x, $"{RemoveIllegals(path, true)}\\{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3");
 
                 RefreshBar(exporter, x);
+                counter++;
             }
             catch (Exception)
             {
                 errored++;
                 RefreshBar(exporter, x);
             }
-            // This is reached after the catch as well, so counter also grows for entries that
-            // failed.
-            counter++;
         }
 
 
