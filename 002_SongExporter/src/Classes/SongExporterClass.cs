@@ -71,7 +71,10 @@ namespace SongExporter.Classes
 
         private static void ExportEntry(MapEntry x, Exporter exporter)
         {
-            if (System.IO.File.Exists($"{RemoveIllegals(path, true)}\\{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3"))
+            // The folder is stripped of invalid path characters, and the artist and title of invalid
+            // file name characters. The name pattern is "<setId> <artist> - <title> (<beatmapId>).mp3".
+            var target = Path.Combine(RemoveIllegals(path, true), $"{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3");
+            if (System.IO.File.Exists(target))
             {
                 skipped++;
                 RefreshBar(exporter, x);
@@ -80,12 +83,9 @@ namespace SongExporter.Classes
 
             try
             {
-                // The folder is stripped of invalid path characters, and the artist and title of
-                // invalid file name characters. The name pattern is "<setId> <artist> - <title>
-                // (<beatmapId>).mp3".
-                System.IO.File.Copy(x.Fullpath, Path.Combine(RemoveIllegals(path, true), $"{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3"));
+                System.IO.File.Copy(x.Fullpath, target);
 
-                WriteMetaData(x, $"{RemoveIllegals(path, true)}\\{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3");
+                WriteMetaData(x, target);
 
                 RefreshBar(exporter, x);
                 counter++;
