@@ -38,13 +38,13 @@ namespace OsuPlayerPlusConverter
         {
             if (SongList.SelectedItem == null) return;
 
-            // List entries hold only file names, so the full path is found by matching that name
-            // inside each stored path.
-            var item = paths.First(x => x.Contains(SongList.SelectedItem.ToString()));
+            // List entries hold only file names, which may repeat, so the full path is found at
+            // the selected entry's position; both lists keep the same order.
+            var index = SongList.SelectedIndex;
 
-            paths.Remove(item);
+            paths.RemoveAt(index);
 
-            SongList.Items.Remove(SongList.SelectedItem);
+            SongList.Items.RemoveAt(index);
         }
 
         private void AddFilesBtn_Click(object sender, RoutedEventArgs e)

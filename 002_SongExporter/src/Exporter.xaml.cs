@@ -38,7 +38,7 @@ namespace SongExporter
                 // duration starts at default DateTime midnight and works as a stopwatch, so after
                 // 75 ticks it shows "1 min 15 sec".
                 duration = duration.AddSeconds(1);
-                DurationLabel.Text = $"Duration: {duration.Minute} min {duration.Second} sec";
+                DurationLabel.Text = $"Duration: {(int)new TimeSpan(duration.Ticks).TotalMinutes} min {duration.Second} sec";
             };
             InitializeComponent();
         }
@@ -78,6 +78,8 @@ namespace SongExporter
 
         private void ExportSettingsBtn_Click(object sender, RoutedEventArgs e)
         {
+            // A filtered export starts the same stopwatch, so it is reset here too.
+            duration = new DateTime();
             filterWindow = new FilterWindow();
             filterWindow.ExporterAccess(this);
             filterWindow.ShowDialog();

@@ -87,8 +87,8 @@ namespace SongExporter.Classes
 
                 WriteMetaData(x, target);
 
-                RefreshBar(exporter, x);
                 counter++;
+                RefreshBar(exporter, x);
             }
             catch (Exception)
             {

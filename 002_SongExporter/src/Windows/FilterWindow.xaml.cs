@@ -86,10 +86,10 @@ namespace SongExporter.Windows
                             ? SongExporterClass.ApplyFilter(filter, 1)
                             : SongExporterClass.ApplyFilter(singleArtistMaps, filter, 1);
 
-                    // The first alternative's list is reused and later ones are appended to it, so
-                    // a song matching two alternatives is listed twice.
+                    // The first alternative's list is reused and later ones are unioned with it, so
+                    // a song matching two alternatives is listed once.
                     if (artistFilterMaps == null) artistFilterMaps = singleArtistMaps;
-                    else if (singleArtistMaps != null) artistFilterMaps.AddRange(singleArtistMaps);
+                    else if (singleArtistMaps != null) artistFilterMaps = artistFilterMaps.Union(singleArtistMaps).ToList();
                 }
 
                 if (artistFilterMaps != null)
@@ -108,7 +108,7 @@ namespace SongExporter.Windows
                             : SongExporterClass.ApplyFilter(singleTitleMaps, filter, 2);
 
                     if (titleFilterMaps == null) titleFilterMaps = singleTitleMaps;
-                    else if (singleTitleMaps != null) titleFilterMaps.AddRange(singleTitleMaps);
+                    else if (singleTitleMaps != null) titleFilterMaps = titleFilterMaps.Union(singleTitleMaps).ToList();
                 }
 
                 // When both filters are active, only songs matching both the artist and the title
@@ -146,7 +146,7 @@ namespace SongExporter.Windows
             if (dialog.ShowDialog() != CommonFileDialogResult.Ok)
                 return;
 
-            SongExporterClass.StartExport(exporter, dialog.FileName, exportList, this);
+            SongExporterClass.StartExport(exporter, dialog.FileName, exportList ?? new List<MapEntry>(), this);
         }
 
         private void ExportAllBtn_Click(object sender, RoutedEventArgs e)
@@ -155,8 +155,9 @@ namespace SongExporter.Windows
             if (dialog.ShowDialog() != CommonFileDialogResult.Ok)
                 return;
 
-            // Exports whatever the current filter shows; this is null when no filter is active.
-            SongExporterClass.StartExport(exporter, dialog.FileName, maps, this);
+            // Exports whatever the current filter shows; this is null when no filter is active, so
+            // nothing is exported then.
+            SongExporterClass.StartExport(exporter, dialog.FileName, maps ?? new List<MapEntry>(), this);
         }
 
         private void AlbumNameBox_TextChanged(object sender, TextChangedEventArgs e)
