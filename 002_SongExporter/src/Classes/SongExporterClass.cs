@@ -69,52 +69,52 @@ namespace SongExporter.Classes
             filterWindow?.Close();
         }
 
-        private static void ExportEntry(MapEntry x, Exporter exporter)
+        private static void ExportEntry(MapEntry entry, Exporter exporter)
         {
             // The folder is stripped of invalid path characters, and the artist and title of invalid
             // file name characters. The name pattern is "<setId> <artist> - <title> (<beatmapId>).mp3".
-            var target = Path.Combine(RemoveIllegals(path, true), $"{x.BeatmapSetId} {RemoveIllegals(x.Artist, false)} - {RemoveIllegals(x.Title, false)} ({x.BeatmapId}).mp3");
+            var target = Path.Combine(RemoveIllegals(path, true), $"{entry.BeatmapSetId} {RemoveIllegals(entry.Artist, false)} - {RemoveIllegals(entry.Title, false)} ({entry.BeatmapId}).mp3");
             if (System.IO.File.Exists(target))
             {
                 skipped++;
-                RefreshBar(exporter, x);
+                RefreshBar(exporter, entry);
                 return;
             }
 
             try
             {
-                System.IO.File.Copy(x.Fullpath, target);
+                System.IO.File.Copy(entry.Fullpath, target);
 
-                WriteMetaData(x, target);
+                WriteMetaData(entry, target);
 
                 counter++;
-                RefreshBar(exporter, x);
+                RefreshBar(exporter, entry);
             }
             catch (Exception)
             {
                 errored++;
-                RefreshBar(exporter, x);
+                RefreshBar(exporter, entry);
             }
         }
 
 
 
-        private static string RemoveIllegals(string a, bool path)
+        private static string RemoveIllegals(string name, bool isPath)
         {
             // Splitting on the invalid characters and joining with "" deletes them. For example,
             // "AC/DC" becomes "ACDC" as a file name.
-            return path ? string.Join("", a.Split(Path.GetInvalidPathChars())) : string.Join("", a.Split(Path.GetInvalidFileNameChars()));
+            return isPath ? string.Join("", name.Split(Path.GetInvalidPathChars())) : string.Join("", name.Split(Path.GetInvalidFileNameChars()));
         }
 
-        private static void WriteMetaData(MapEntry x, string path)
+        private static void WriteMetaData(MapEntry entry, string filePath)
         {
             // Tags are cleared and saved, then the file is reopened, so the new tags are written
             // onto a file that has none left.
-            var metaDataEditor = TagLib.File.Create(path);
+            var metaDataEditor = TagLib.File.Create(filePath);
             metaDataEditor.RemoveTags(TagTypes.AllTags);
             metaDataEditor.Save();
             metaDataEditor.Dispose();
-            metaDataEditor = TagLib.File.Create(path);
+            metaDataEditor = TagLib.File.Create(filePath);
 
 
             if (filterWindow != null)
@@ -122,13 +122,13 @@ namespace SongExporter.Classes
             else
                 metaDataEditor.Tag.Album = "osu!Music";
 
-            metaDataEditor.Tag.Performers = new string[] { x.Artist };
+            metaDataEditor.Tag.Performers = new string[] { entry.Artist };
             metaDataEditor.Tag.AlbumArtists = new string[] { "osu!" };
-            metaDataEditor.Tag.Title = x.Title;
+            metaDataEditor.Tag.Title = entry.Title;
             // Track number is counter + skipped + 1. After 3 counted and 2 skipped entries, the
             // next file gets track 6.
             metaDataEditor.Tag.Track = (uint)(counter + 1 + skipped);
-            metaDataEditor.Tag.BeatsPerMinute = (uint)x.BeatsPerMinute;
+            metaDataEditor.Tag.BeatsPerMinute = (uint)entry.BeatsPerMinute;
             metaDataEditor.Save();
         }
 
@@ -168,14 +168,14 @@ namespace SongExporter.Classes
             }
         }
 
-        public static List<MapEntry> ApplyFilter(List<MapEntry> x, string searchTerm, int filterMode)
+        public static List<MapEntry> ApplyFilter(List<MapEntry> maps, string searchTerm, int filterMode)
         {
             searchTerm = searchTerm.ToLower();
 
             switch (filterMode)
             {
-                case 1: return x.Where(a => a.Artist.ToLower().Contains(searchTerm)).ToList();
-                case 2: return x.Where(a => a.Title.ToLower().Contains(searchTerm)).ToList();
+                case 1: return maps.Where(a => a.Artist.ToLower().Contains(searchTerm)).ToList();
+                case 2: return maps.Where(a => a.Title.ToLower().Contains(searchTerm)).ToList();
                 default: return null;
             };
         }

@@ -27,9 +27,9 @@ namespace SongExporter.Windows
             InitializeComponent();
         }
 
-        public void ExporterAccess(Exporter x)
+        public void ExporterAccess(Exporter exporter)
         {
-            exporter = x;
+            this.exporter = exporter;
         }
 
         /// <summary>
