@@ -8,7 +8,6 @@ using SongExporter.Classes;
 using SongExporter.Windows;
 using OsuPlayerPlus.Classes;
 using OsuPlayerPlus.Classes.Extensions;
-using SongExporter.Classes;
 using osu_database_reader;
 using osu_database_reader.BinaryFiles;
 

@@ -45,7 +45,7 @@ namespace SongExporter.Classes
             // Built as <osu path>\Songs\<folder>\<audio file>, e.g. C:\osu\Songs\123
             // Foo\audio.mp3. This reads the config file and needs the database instance to already
             // exist.
-            Fullpath = SongExporter.Classes.OsuDatabase.DbInstance.GetOsuPath() + "\\Songs\\" + entry.FolderName + "\\" + entry.AudioFileName;
+            Fullpath = OsuDatabase.DbInstance.GetOsuPath() + "\\Songs\\" + entry.FolderName + "\\" + entry.AudioFileName;
             GameMode = entry.GameMode;
             GradeCtB = entry.GradeCtB;
             GradeMania = entry.GradeMania;
